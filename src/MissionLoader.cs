@@ -23,10 +23,10 @@ class MissionLoader
     public void InitializeMissions(bool writeNewFile = false)
     {
         // Passing writeNewFile overwrites an existing default file with the embedded copy.
-        if(File.Exists("scripts\\DefaultTruckingMissions.xml") && !writeNewFile)
+        if(File.Exists("scripts/DefaultTruckingMissions.xml") && !writeNewFile)
         {
             XmlDocument settingsFile = new XmlDocument();
-            settingsFile.Load("scripts\\DefaultTruckingMissions.xml");
+            settingsFile.Load("scripts/DefaultTruckingMissions.xml");
 
             // Every child of the root is treated as one job; a non-element child such as a comment
             // has no "Activated" entry and throws KeyNotFoundException.
@@ -78,7 +78,7 @@ class MissionLoader
         {
             // Created before the resource is read; if the resource name does not match, the stream
             // is null, StreamReader throws and the writer is left open.
-            StreamWriter missionConfig = new StreamWriter("scripts\\DefaultTruckingMissions.xml");
+            StreamWriter missionConfig = new StreamWriter("scripts/DefaultTruckingMissions.xml");
             Assembly assembly = Assembly.GetExecutingAssembly();
             string resourceName = "TruckingMissions.DefaultMissions.xml";
             using (Stream stream = assembly.GetManifestResourceStream(resourceName))
@@ -95,10 +95,10 @@ class MissionLoader
 
         // Custom jobs go to a separate list; duplicate IDs against the default list are not
         // checked.
-        if (File.Exists("scripts\\CustomTruckingMissions.xml"))
+        if (File.Exists("scripts/CustomTruckingMissions.xml"))
         {
             XmlDocument settingsFile1 = new XmlDocument();
-            settingsFile1.Load("scripts\\CustomTruckingMissions.xml");
+            settingsFile1.Load("scripts/CustomTruckingMissions.xml");
 
             foreach (XmlNode mission in settingsFile1.DocumentElement.ChildNodes)
             {
@@ -149,9 +149,9 @@ class MissionLoader
         return hash;
     }
 
-    private void LogToFile(string text)
+    public void LogToFile(string text)
     {
-        using (var tw = File.AppendText("scripts\\TruckingMissionCreatorLog.txt"))
+        using (var tw = File.AppendText("scripts/TruckingMissionCreatorLog.txt"))
         {
             tw.Write(text + "\n");
         }

@@ -10,9 +10,9 @@ class Savegame
 
     public void InitializeSavegame()
     {
-        if (File.Exists("scripts\\TruckingMissions.sav"))
+        if (File.Exists("scripts/TruckingMissions.sav"))
         {
-            StreamReader Reader = new StreamReader("scripts\\TruckingMissions.sav");
+            StreamReader Reader = new StreamReader("scripts/TruckingMissions.sav");
             try
             {
                 // Any malformed line (no '=') throws IndexOutOfRange; the empty catch stops
@@ -37,7 +37,7 @@ class Savegame
         }
         else
         {
-            StreamWriter Writer = new StreamWriter("scripts\\TruckingMissions.sav");
+            StreamWriter Writer = new StreamWriter("scripts/TruckingMissions.sav");
             Writer.WriteLine("PropertyBought=false");
             Writer.WriteLine("HaulerBought=true");
             Writer.WriteLine("PhantomBought=false");
@@ -71,7 +71,7 @@ class Savegame
     public void WriteSavedata(string key, string value)
     {
         _savegame[key] = value;
-        StreamWriter Writer = new StreamWriter("scripts\\TruckingMissions.sav");
+        StreamWriter Writer = new StreamWriter("scripts/TruckingMissions.sav");
 
         foreach (KeyValuePair<string, string> setting in _savegame)
         {

@@ -15,9 +15,9 @@ class Settings
 
     public void InitializeSettings()
     {
-        if (File.Exists("scripts\\TruckingMissions.ini"))
+        if (File.Exists("scripts/TruckingMissions.ini"))
         {
-            StreamReader Reader = new StreamReader("scripts\\TruckingMissions.ini");
+            StreamReader Reader = new StreamReader("scripts/TruckingMissions.ini");
             try
             {
                 while (Reader.Peek() != -1)
@@ -27,8 +27,8 @@ class Settings
                     {
                         var splittedLine = line.Split('=');
                         TypeConverter keyConverter = TypeDescriptor.GetConverter(typeof(Keys));
-                        // Accepts Keys enum names such as "NumPad8" or "H"; "2" converts as a
-                        // number to the Keys value 2, not the digit key.
+                        // Accepts Keys enum names such as "NumPad8" or "H"; a lone digit such as
+                        // "2" converts to its digit key (D2).
                         var keyConverted = keyConverter.ConvertFromString(splittedLine[1]);
 
                         // A line that fails conversion throws instead of returning null, and the
@@ -46,7 +46,7 @@ class Settings
         }
         else
         {
-            StreamWriter Writer = new StreamWriter("scripts\\TruckingMissions.ini");
+            StreamWriter Writer = new StreamWriter("scripts/TruckingMissions.ini");
             Writer.WriteLine("QuitMission=2");
             Writer.WriteLine("AttachTrailer=H");
             Writer.WriteLine("LogPosition=I");
