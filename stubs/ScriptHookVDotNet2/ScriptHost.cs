@@ -2,6 +2,7 @@
 // loads the scripts in scripts/, puts the player in a truck and hands them key presses and frames,
 // here read as commands from standard input.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -13,7 +14,7 @@ using GTA.Native;
 
 public static class ScriptHost
 {
-    private static readonly System.Collections.Generic.List<Script> Scripts = new System.Collections.Generic.List<Script>();
+    private static readonly List<Script> Scripts = new List<Script>();
 
     public static void Main()
     {
