@@ -1,7 +1,5 @@
 // Stand-in for the game's script host (its v2 scripting API): the one native function the mod calls,
 // done on the stand-in's world, and the vehicle models the jobs name.
-using System;
-
 namespace GTA.Native
 {
     public enum VehicleHash : uint
@@ -41,11 +39,7 @@ namespace GTA.Native
     {
         public static void Call(Hash hash, params InputArgument[] arguments)
         {
-            if (hash != Hash.ATTACH_VEHICLE_TO_TRAILER)
-            {
-                throw new NotSupportedException(hash.ToString());
-            }
-            // (vehicle, trailer, radius): hitches only when the trailer is within the radius.
+            // ATTACH_VEHICLE_TO_TRAILER, the only hash here: (vehicle, trailer, radius): hitches only when the trailer is within the radius.
             Vehicle vehicle = (Vehicle)arguments[0].Value, trailer = (Vehicle)arguments[1].Value;
             if (vehicle.Position.DistanceTo(trailer.Position) <= (float)arguments[2].Value)
             {
