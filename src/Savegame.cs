@@ -15,12 +15,11 @@ class Savegame
             StreamReader Reader = new StreamReader("scripts/TruckingMissions.sav");
             try
             {
-                // Any malformed line (no '=') throws IndexOutOfRange; the empty catch stops
-                // loading at that line, keeping earlier entries.
+                // A line without '=', such as a blank one, is skipped.
                 while (Reader.Peek() != -1)
                 {
                     string line = Reader.ReadLine();
-                    if (line != null)
+                    if (line != null && line.Contains("="))
                     {
                         // Text after a second '=' is dropped, since only the first two parts are
                         // kept.

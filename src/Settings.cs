@@ -25,20 +25,23 @@ class Settings
                     string line = Reader.ReadLine();
                     if (line != null)
                     {
-                        var splittedLine = line.Split('=');
-                        TypeConverter keyConverter = TypeDescriptor.GetConverter(typeof(Keys));
-                        // Accepts Keys enum names such as "NumPad8" or "H"; a lone digit such as
-                        // "2" converts to its digit key (D2).
-                        var keyConverted = keyConverter.ConvertFromString(splittedLine[1]);
+                        try
+                        {
+                            var splittedLine = line.Split('=');
+                            TypeConverter keyConverter = TypeDescriptor.GetConverter(typeof(Keys));
+                            // Accepts Keys enum names such as "NumPad8" or "H"; a lone digit such as
+                            // "2" converts to its digit key (D2).
+                            var keyConverted = keyConverter.ConvertFromString(splittedLine[1]);
 
-                        // A line that fails conversion throws instead of returning null, and the
-                        // empty catch then ends loading at that line.
-                        if (keyConverted != null)
-                            _settings[splittedLine[0]] = (Keys)keyConverted;
+                            // A line without '=' or with an unknown key name throws instead of
+                            // returning null, and the empty catch then skips that line.
+                            if (keyConverted != null)
+                                _settings[splittedLine[0]] = (Keys)keyConverted;
+                        }
+                        catch { }
                     }
                 }
             }
-            catch { }
             finally
             {
                 Reader.Close();

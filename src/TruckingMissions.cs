@@ -72,7 +72,7 @@ public class TruckingMissions : Script
                 _menu.Visible = false;
                 StartMission(_menuMissions[_menu.CurrentSelection]);
             }
-            // UiMenu cannot draw an empty list.
+            // An empty menu has no job to take.
             else if (_activeMission == null && _menu.Size > 0)
             {
                 _menu.Visible = true;

@@ -32,6 +32,8 @@ public class UiMenu
     {
         // Each row is 45 units tall, so the nth item starts at n*45 below the list origin.
         _menuItems.Add(new UiMenuItem(name, _menuItems.Count*45, description));
+        // The highlight goes back to the first item, so no earlier row stays highlighted.
+        _menuItems.ForEach(m => m.Selected = false);
         // Starting near 1000 and rounding down to a multiple of the count keeps the modulo at 0
         // (first item) while leaving room to step up and down without going negative. Example: 3
         // items gives 1000 - 1 = 999, and 999 % 3 = 0.
@@ -52,10 +54,13 @@ public class UiMenu
     {
         if (!_visible) return;
 
-        // Draw and CurrentSelection divide by the item count, so on an empty menu they throw
-        // DivideByZeroException.
-        _menuItems[_activeItem%_menuItems.Count].Selected = true;
-        _currentDescription.Caption = _menuItems[_activeItem%_menuItems.Count].Description;     
+        // An empty menu has no row to highlight; CurrentSelection divides by the item count, so
+        // it throws DivideByZeroException there.
+        if (_menuItems.Count > 0)
+        {
+            _menuItems[_activeItem%_menuItems.Count].Selected = true;
+            _currentDescription.Caption = _menuItems[_activeItem%_menuItems.Count].Description;
+        }
 
         _mainMenu.Draw();
 
@@ -85,6 +90,8 @@ public class UiMenu
 
     public void ProcessKey(Keys key)
     {
+        if (_menuItems.Count == 0) return;
+
         if (key == _menuUp)
         {
             // Up stops at the first item: index 0 modulo the count is always 0, so the cursor

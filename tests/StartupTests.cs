@@ -55,6 +55,7 @@ public class StartupTests : GameFolder
         Assert.Equal("0|", save.RetrieveSaveData("MissionsDone"));
         save.WriteSavedata("MissionsDone", "0|4|");
         Assert.Equal("5", save.RetrieveSaveData("Missing", "5"));
+        File.WriteAllText("scripts/TruckingMissions.sav", "\n" + File.ReadAllText("scripts/TruckingMissions.sav"));
 
         Savegame later = new Savegame();
         later.InitializeSavegame();
@@ -96,6 +97,10 @@ public class StartupTests : GameFolder
         menu.ProcessKey(Keys.NumPad2);
         Assert.Equal(2, menu.CurrentSelection);
         Assert.Contains("> Job 02", Screen(menu.Draw));
+
+        UiMenu empty = Menu(0);
+        empty.ProcessKey(Keys.NumPad2);
+        Assert.Contains("Jobs", Screen(empty.Draw));
     }
 
     [Fact]
