@@ -25,12 +25,12 @@ class MissionLoader
         // Passing writeNewFile overwrites an existing default file with the embedded copy.
         if(File.Exists("scripts/DefaultTruckingMissions.xml") && !writeNewFile)
         {
-            XmlDocument settingsFile = new XmlDocument();
-            settingsFile.Load("scripts/DefaultTruckingMissions.xml");
+            XmlDocument defaultMissionsFile = new XmlDocument();
+            defaultMissionsFile.Load("scripts/DefaultTruckingMissions.xml");
 
             // Every child of the root is treated as one job; a non-element child such as a comment
             // has no "Activated" entry and throws KeyNotFoundException.
-            foreach (XmlNode mission in settingsFile.DocumentElement.ChildNodes)
+            foreach (XmlNode mission in defaultMissionsFile.DocumentElement.ChildNodes)
             {
                 Dictionary<string, string> misMap = new Dictionary<string, string>();
                 foreach (XmlNode item in mission.ChildNodes)
@@ -97,10 +97,10 @@ class MissionLoader
         // checked.
         if (File.Exists("scripts/CustomTruckingMissions.xml"))
         {
-            XmlDocument settingsFile1 = new XmlDocument();
-            settingsFile1.Load("scripts/CustomTruckingMissions.xml");
+            XmlDocument customMissionsFile = new XmlDocument();
+            customMissionsFile.Load("scripts/CustomTruckingMissions.xml");
 
-            foreach (XmlNode mission in settingsFile1.DocumentElement.ChildNodes)
+            foreach (XmlNode mission in customMissionsFile.DocumentElement.ChildNodes)
             {
                 Dictionary<string, string> misMap = new Dictionary<string, string>();
                 foreach (XmlNode item in mission.ChildNodes)
