@@ -49,7 +49,7 @@ class MissionLoader
                         Convert.ToInt32(misMap["ID"]),
                         misMap["Requirement"],
 
-                        (Model)GetTrailerHashFromString(misMap["TrailerModel"]),
+                        GetTrailerHashFromString(misMap["TrailerModel"]),
                         new Vector3(float.Parse(misMap["TrailerPosX"], CultureInfo.InvariantCulture.NumberFormat), float.Parse(misMap["TrailerPosY"], CultureInfo.InvariantCulture.NumberFormat),
                                         float.Parse(misMap["TrailerPosZ"], CultureInfo.InvariantCulture.NumberFormat)),
                         float.Parse(misMap["TrailerHeading"], CultureInfo.InvariantCulture.NumberFormat),
@@ -111,7 +111,7 @@ class MissionLoader
                 if (misMap["Activated"].ToLower() == "true")
                 {
                     Mission mis = new Mission(misMap["Name"], misMap["Description"], Convert.ToInt32(misMap["ID"]), misMap["Requirement"],
-                        (Model)GetTrailerHashFromString(misMap["TrailerModel"]), new Vector3(float.Parse(misMap["TrailerPosX"], CultureInfo.InvariantCulture.NumberFormat),
+                        GetTrailerHashFromString(misMap["TrailerModel"]), new Vector3(float.Parse(misMap["TrailerPosX"], CultureInfo.InvariantCulture.NumberFormat),
                         float.Parse(misMap["TrailerPosY"], CultureInfo.InvariantCulture.NumberFormat), float.Parse(misMap["TrailerPosZ"], CultureInfo.InvariantCulture.NumberFormat)),
                         float.Parse(misMap["TrailerHeading"], CultureInfo.InvariantCulture.NumberFormat), new Vector3(float.Parse(misMap["DestinationX"], CultureInfo.InvariantCulture.NumberFormat),
                         float.Parse(misMap["DestinationY"], CultureInfo.InvariantCulture.NumberFormat), float.Parse(misMap["DestinationZ"], CultureInfo.InvariantCulture.NumberFormat)),
@@ -145,8 +145,7 @@ class MissionLoader
     {
         // Name must match a VehicleHash member exactly, case included; otherwise Enum.Parse throws
         // ArgumentException.
-        VehicleHash hash = (VehicleHash)Enum.Parse(typeof(VehicleHash), trailerName);
-        return hash;
+        return (VehicleHash)Enum.Parse(typeof(VehicleHash), trailerName);
     }
 
     public void LogToFile(string text)
